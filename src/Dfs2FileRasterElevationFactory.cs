@@ -199,6 +199,8 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
 
             double easting = elevationData.LowerLeftCorner.X;
             double northing = elevationData.LowerLeftCorner.Y;
+            // In a projection the grid origin is the centre of the first cell, as GetLowerLeftCorner reads it.
+            if (projStrPrj.ToUpper() != "NON-UTM") { easting += dx / 2.0; northing += dy / 2.0; }
 
             double conversionFactor = 1.0;
             try
@@ -250,9 +252,9 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             double dy = delineationData.ElevationRaster.dy;
             double orientation = delineationData.ElevationRaster.Rotation;
 
-            // Here the origin is the lower-left corner as held in the raster. WriteDfs2File also
-            // writes that corner rather than a cell centre, so a file written and read back moves
-            // by half a cell unless the projection is NON-UTM.
+            // Here the origin is the lower-left corner as held in the raster, which a NON-UTM file
+            // gives back as it stands; WriteDfs2File writes the centre of the first cell instead
+            // for a projection.
             dfsBuilder.SetGeographicalProjection(dfsFactory.CreateProjectionProjOrigin(sProjStrPrj, easting, northing, orientation));
             
             //dfs builder set temporal axis

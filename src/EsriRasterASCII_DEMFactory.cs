@@ -71,10 +71,10 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             string[] strArr = line.Split(splitchars, llenline);
             //Check if last line is the NODATA definition
             float delval = (float)(-9999.0);
-            // A line whose token count differs from ncols is taken as the NODATA line, and its
-            // last token becomes the delete value; otherwise the line is already the first data
-            // row and -9999 is kept.
-            if (strArr.Length != ncols)
+            // A line whose token count differs from the number of values in a row (nrows, which
+            // holds the column count) is taken as the NODATA line, and its last token becomes the
+            // delete value; otherwise the line is already the first data row and -9999 is kept.
+            if (strArr.Length != nrows)
             {
                 delval = Convert.ToSingle(strArr[strArr.Length - 1], cInfo);
                 line = sReader.ReadLine(); readlines += 1;
@@ -96,9 +96,9 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                     {
                         float z = float.Parse(s, System.Globalization.NumberStyles.Float, cInfo);
 
-                        // The row stride is nrows while the row counter starts from ncols, so this
-                        // is only consistent for square grids. For example, with ncols=3 and
-                        // nrows=3, the first value goes to 2*3+0=6.
+                        // ReadHeader put the column count in nrows and the row count in ncols, so
+                        // the row stride nrows is the number of columns. For example, with 3
+                        // columns and 2 rows, the first value goes to 1*3+0=3.
                         int current = linenumber * nrows + nbcol;
                         cetop += 1;
                         nbcol += 1;

@@ -85,7 +85,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util {
         }
         private bool _OpenSourceRaster()
         {
-            if (_data.SourceRasterFormatType == RasterReprojectionData.RasterFormatTypeEnum.ESRI_ASCII)
+            if (_data.SourceRasterFormatType == RasterReprojectionData.RasterFormatTypeEnum.ASCII)
             {
                 bool ok;
                 _data.SourceRaster = EsriRasterASCII_DEMFactory.ReadEsriRasterAsciifile(_data.SourceRasterFilename, out ok);
@@ -134,7 +134,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util {
                 var proj4Source2Target = new Proj4Projection(proj4jj, proj4prjTarget);
                 return proj4Source2Target;
             }
-            if (_data.SourceRasterCoordinateType == RasterReprojectionData.RasterCoordinateTypeEnum.UNKNOWN) {
+            if (_data.SourceRasterCoordinateType == RasterReprojectionData.RasterCoordinateTypeEnum.NONE) {
                 throw(new Exception("Cannot reproject raster data as coordinate system is undefined")); //Source is unknown 
             }
             throw (new Exception("Unknown type of coordinate systsem")); //Source is unknown 

@@ -197,7 +197,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
 
         private void button_BrowseRaster_Click(object sender, EventArgs e)
         {
-            if(Data.SourceRasterFormatType== RasterReprojectionData.RasterFormatTypeEnum.EsriAscii)
+            if(Data.SourceRasterFormatType== RasterReprojectionData.RasterFormatTypeEnum.ASCII)
             {
                 OpenFileDialog dlg = new OpenFileDialog();
                 dlg.Filter = "ASCII DEM files (*.asc,*.txt)|*.asc;*.txt";
@@ -281,7 +281,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             else
             {
                 // The progress bar maximum is taken from this count, so the bar fills when the
-                // engine has raised this many Reprojecting events.
+                // engine has raised this many Running events.
                 _reprojEngine.NumberProgessEvents = 100;
                 _reprojEngine.ProgressEvent += new RasterReprojectionEngine.ProgressHandler(_reprojEngine_ProgressEvent);
                
@@ -315,7 +315,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             // cancel flag set by cancelBtn_Click is read only here.
             if (_isCancelButtonPressed)
             {
-                if (state == RasterReprojectionEngine.EngineState.Reprojecting)
+                if (state == RasterReprojectionEngine.EngineState.Running)
                 {
                     stopThread = true;
                 }
@@ -354,7 +354,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                         labelReprojStatus.Text = "Reprojection completed";
                     }
                 }
-                else if (state == RasterReprojectionEngine.EngineState.Reprojecting)
+                else if (state == RasterReprojectionEngine.EngineState.Running)
                 {
                     if (reprojectProgressBar.InvokeRequired)
                     {
@@ -562,7 +562,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             {
                 this.groupBoxUnits.Visible = false;
             }
-            else if (Data.SourceRasterFormatType == RasterReprojectionData.RasterFormatTypeEnum.EsriAscii)
+            else if (Data.SourceRasterFormatType == RasterReprojectionData.RasterFormatTypeEnum.ASCII)
             {
                 this.groupBoxUnits.Visible = true;
                 if (Data.SourceRasterCoordinateType == RasterReprojectionData.RasterCoordinateTypeEnum.NONE)
