@@ -149,10 +149,9 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
 
         private void cancelBtn_Click(object sender, EventArgs e)
         {
-            DialogResult = DialogResult.Cancel;
-            // While the reprojection thread runs, the form is not closed here. The flag is picked
-            // up by the next progress event, which stops the engine and closes the form once the
-            // engine reports Canceled.
+            // While the reprojection thread runs, the form is not closed here, and setting the
+            // dialog result would close it. The flag is picked up by the next progress event, which
+            // stops the engine and closes the form once the engine reports Canceled.
             if(_reprojectionThreadState== ReprojectionThreadStateEnum.Running)
             {
                 // Bounces back here if the reprojection thread is still alive
@@ -160,6 +159,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             }
             else
             {
+                DialogResult = DialogResult.Cancel;
                 Close();
             }
         }
@@ -242,6 +242,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
 
                     Data.TargetRasterFilename = GetDefaultTargetRasterFilename(Data.SourceRasterFilename);
                     targetRastertextBox.Text = Data.TargetRasterFilename;             
+                    SetOkCancelStates();
                 }
             }
             else
@@ -323,8 +324,8 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 {
                     stopThread = true;
                     // The dialog closes only once the engine reports Canceled, so the form stays
-                    // open while the engine is still writing.
-                    Close();
+                    // open while the engine is still writing; Close runs on the UI thread.
+                    BeginInvoke(new Action(Close));
                 }
             }
             else

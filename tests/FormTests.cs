@@ -1,3 +1,4 @@
+using System.IO;
 using System.Windows.Forms;
 using LANNOLOR.MHydro.CatchmentDelineation.Data;
 using LANNOLOR.MHydro.CatchmentDelineation.Engine;
@@ -36,6 +37,54 @@ namespace Tests
 
             Assert.True(data.LakeRaster.IsLake(2, 2));
             Assert.Equal(DirectionRaster.directionEnum.south, data.DirectionRaster.GetDirection(2, 2));
+        }
+
+        [Fact]
+        public void DemDialogEnablesOkOnceGeographicalGridIsReprojected()
+        {
+            RasterReprojectionData data = RasterReprojectionEngineTests.GeographicalSource();
+            bool okEnabledBeforeReprojection = true;
+
+            using (RasterReprojectionForm form = new RasterReprojectionForm(data))
+            {
+                Button ok = (Button)form.Controls.Find("OkBtn", true)[0];
+                Timer poll = new Timer { Interval = 50 };
+                poll.Tick += (sender, e) =>
+                {
+                    if (!ok.Enabled || !File.Exists(data.TargetRasterFilename)) return;
+                    poll.Stop();
+                    ok.PerformClick();
+                };
+                form.Shown += (sender, e) =>
+                {
+                    okEnabledBeforeReprojection = ok.Enabled;
+                    ((Button)form.Controls.Find("reprojectButton", true)[0]).PerformClick();
+                    poll.Start();
+                };
+                Assert.Equal(DialogResult.OK, ShowDialog(form));
+            }
+
+            Assert.False(okEnabledBeforeReprojection);
+            Assert.True(data.HasReprojectedTargetRaster);
+        }
+
+        [Fact]
+        public void DemDialogCancelStopsReprojectionAndCloses()
+        {
+            RasterReprojectionData data = RasterReprojectionEngineTests.GeographicalSource(300, 200);
+
+            using (RasterReprojectionForm form = new RasterReprojectionForm(data))
+            {
+                form.Shown += (sender, e) =>
+                {
+                    ((Button)form.Controls.Find("reprojectButton", true)[0]).PerformClick();
+                    ((Button)form.Controls.Find("cancelBtn", true)[0]).PerformClick();
+                };
+                Assert.Equal(DialogResult.Cancel, ShowDialog(form));
+            }
+
+            Assert.False(data.HasReprojectedTargetRaster);
+            Assert.False(File.Exists(data.TargetRasterFilename));
         }
     }
 }

@@ -22,12 +22,12 @@ namespace Tests
         }
 
         /// <summary>A geographical ASCII grid whose values are a plane in longitude and latitude.</summary>
-        public static RasterReprojectionData GeographicalSource()
+        public static RasterReprojectionData GeographicalSource(int columns = Columns, int rows = Rows)
         {
-            StringBuilder text = new StringBuilder(string.Format(CultureInfo.InvariantCulture, "ncols {0}\nnrows {1}\nxllcorner {2}\nyllcorner {3}\ncellsize {4}\nNODATA_value -9999\n", Columns, Rows, Xll, Yll, Cell));
-            for (int row = Rows - 1; row >= 0; row--)
+            StringBuilder text = new StringBuilder(string.Format(CultureInfo.InvariantCulture, "ncols {0}\nnrows {1}\nxllcorner {2}\nyllcorner {3}\ncellsize {4}\nNODATA_value -9999\n", columns, rows, Xll, Yll, Cell));
+            for (int row = rows - 1; row >= 0; row--)
             {
-                for (int column = 0; column < Columns; column++)
+                for (int column = 0; column < columns; column++)
                 {
                     text.Append(Plane(Xll + (column + 0.5) * Cell, Yll + (row + 0.5) * Cell).ToString(CultureInfo.InvariantCulture)).Append(' ');
                 }
