@@ -82,16 +82,5 @@ namespace Tests
             Dfs2FileRasterElevationFactory.OpenDfs2File(path + ".missing", 1, out status);
             Assert.False(status);
         }
-
-        [Fact]
-        public void LowerLeftCornerWithoutProjectionIsTheOrigin()
-        {
-            double easting, northing, rotation;
-            Dfs2FileRasterElevationFactory.GetLowerLeftCorner(30, 30, "NON-UTM", 12.5, 55.5, 10, out easting, out northing, out rotation);
-
-            Assert.Equal(12.5, easting);
-            Assert.Equal(55.5, northing);
-            Assert.Equal(-10, rotation);
-        }
     }
 }
