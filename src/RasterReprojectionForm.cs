@@ -662,22 +662,26 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 EUMWrapper.eumGetItemUnitSeq((int)elevationStyleItem, i + 1, out unitKey, out unitSymbol);
                 elevationUnits.Add(new CbUnit((eumUnit)unitKey));
             }
+            // Data's unit is read before binding, which selects the first unit and writes it to Data;
+            // a unit that is not in the list still gives the first unit.
+            eumUnit currentUnit = (eumUnit)Data.SourceRasterAsciiUnitKey;
+            if (!elevationUnits.Exists(unit => unit.unitKey == currentUnit)) currentUnit = elevationUnits[0].unitKey;
             this.comboBoxElevationUnit.DataSource = elevationUnits;
             // "unitKey" and "Display" are looked up by name through data binding, so they must
             // match the CbUnit property names exactly.
             this.comboBoxElevationUnit.ValueMember = "unitKey";        // Real value identifier
             this.comboBoxElevationUnit.DisplayMember = "Display";       // Name displayed in the UI 
-            eumUnit currentUnit = (eumUnit)Data.SourceRasterAsciiUnitKey;
             this.comboBoxElevationUnit.SelectedValue = currentUnit;     // Current selection
           
             // x- or y-axis unit. Two identical comboboxes, but only the x-axis unit is set
             List<CbUnit> axisUnits = new List<CbUnit>();
             axisUnits.Add(new CbUnit(eumUnit.eumUmeter));          // Meter
             axisUnits.Add(new CbUnit(eumUnit.eumUfeet));           // Feet
+            eumUnit currentAxisUnit = (eumUnit)Data.SourceRasterAsciiXaxisUnitKey;
+            if (!axisUnits.Exists(unit => unit.unitKey == currentAxisUnit)) currentAxisUnit = axisUnits[0].unitKey;
             this.comboBoxAxisUnit.DataSource = axisUnits;
             this.comboBoxAxisUnit.ValueMember = "unitKey";        // Real value identifier
             this.comboBoxAxisUnit.DisplayMember = "Display";       // Name displayed in the UI 
-            eumUnit currentAxisUnit = (eumUnit)Data.SourceRasterAsciiXaxisUnitKey;
             this.comboBoxAxisUnit.SelectedValue = currentAxisUnit;  // Current selection
         }
 

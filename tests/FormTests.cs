@@ -86,5 +86,22 @@ namespace Tests
             Assert.False(data.HasReprojectedTargetRaster);
             Assert.False(File.Exists(data.TargetRasterFilename));
         }
+
+        [Fact]
+        public void DemDialogKeepsUnitsThatCallerSet()
+        {
+            RasterReprojectionData data = RasterReprojectionEngineTests.GeographicalSource();
+            data.SourceRasterAsciiUnitKey = 1003;
+            data.SourceRasterAsciiXaxisUnitKey = 1003;
+
+            using (RasterReprojectionForm form = new RasterReprojectionForm(data))
+            {
+                form.Shown += (sender, e) => form.DialogResult = DialogResult.Cancel;
+                ShowDialog(form);
+            }
+
+            Assert.Equal(1003, data.SourceRasterAsciiUnitKey);
+            Assert.Equal(1003, data.SourceRasterAsciiXaxisUnitKey);
+        }
     }
 }
