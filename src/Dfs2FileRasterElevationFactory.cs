@@ -91,14 +91,14 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
         private static bool _ReadDfs2Item(string Dfs2FilePath, int ItemNumber, int TimeStepNr, out int nx, out int ny, out double dx, out double dy,
      out double long0, out double lat0, out string sUTM, out double Rotation, out float fDelVal, out string sItemName, out float[] Arr)
         {
-            
+            Dfs2File demFile = null;
             try
             {
                 IDfsParameters pars = DfsFileFactory.CreateDefaultParameters();
                 // DfsConvertToBaseUnit makes the axis and item values arrive in EUM base units, so
                 // the conversion below starts from a known unit.
                 pars.Converters.Add(new LANNOLOR.Generic.MikeZero.DFS.Converters.DfsConvertToBaseUnit());
-                Dfs2File demFile = (Dfs2File)DfsFileFactory.Dfs2FileOpen(Dfs2FilePath, pars);
+                demFile = (Dfs2File)DfsFileFactory.Dfs2FileOpen(Dfs2FilePath, pars);
                 // A bad item number or a non-equidistant 2D axis jumps to the catch and yields the
                 // default outputs with a false return.
                 if (ItemNumber <= 0 || ItemNumber > demFile.ItemInfo.Count) throw new Exception();
@@ -126,6 +126,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 return true;
             }
             catch { }
+            finally { if (demFile != null) demFile.Close(); }
             // The out parameters must all be assigned on this path. dx and dy default to 1 so that
             // later divisions by the cell size cannot divide by zero.
             nx = 0;
@@ -134,7 +135,8 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             dy = 1d;
             long0 = 0d;
             lat0 = 0d;
-            sUTM = "";
+            // "NON-UTM" keeps GetLowerLeftCorner from building a projection from nothing.
+            sUTM = "NON-UTM";
             Rotation = 0d;
             fDelVal = 0f;
             sItemName = "";
@@ -191,7 +193,8 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             int ny = elevationData.ny;
             double dx = elevationData.dx;
             double dy = elevationData.dy;
-            double orientation = elevationData.Rotation;
+            // The readers negate the stored orientation, so it is written negated.
+            double orientation = -elevationData.Rotation;
 
             string sItemName = "Elevation";
             float fDelVal = elevationData.DelVal;
@@ -250,7 +253,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             int ny = delineationData.ElevationRaster.ny;
             double dx = delineationData.ElevationRaster.dx;
             double dy = delineationData.ElevationRaster.dy;
-            double orientation = delineationData.ElevationRaster.Rotation;
+            double orientation = -delineationData.ElevationRaster.Rotation;
 
             // Here the origin is the lower-left corner as held in the raster, which a NON-UTM file
             // gives back as it stands; WriteDfs2File writes the centre of the first cell instead
@@ -282,9 +285,9 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             dfsBuilder.AddDynamicItem("X-direction", LANNOLOR.Generic.MikeZero.eumQuantity.Create(LANNOLOR.Generic.MikeZero.eumItem.eumIItemUndefined, LANNOLOR.Generic.MikeZero.eumUnit.eumUUnitUndefined), DfsSimpleType.Float, DataValueType.Instantaneous);
             dfsBuilder.AddDynamicItem("Y-direction", LANNOLOR.Generic.MikeZero.eumQuantity.Create(LANNOLOR.Generic.MikeZero.eumItem.eumIItemUndefined, LANNOLOR.Generic.MikeZero.eumUnit.eumUUnitUndefined), DfsSimpleType.Float, DataValueType.Instantaneous);
             //for branching pixels which are not branching pixels, delVal
-            dfsBuilder.AddDynamicItem("Branches", LANNOLOR.Generic.MikeZero.eumQuantity.Create(LANNOLOR.Generic.MikeZero.eumItem.eumITotalChannelLength, LANNOLOR.Generic.MikeZero.eumUnit.eumUSignedMinute), DfsSimpleType.Float, DataValueType.Instantaneous);
+            dfsBuilder.AddDynamicItem("Branches", LANNOLOR.Generic.MikeZero.eumQuantity.Create(LANNOLOR.Generic.MikeZero.eumItem.eumITotalChannelLength, LANNOLOR.Generic.MikeZero.eumUnit.eumUmeter), DfsSimpleType.Float, DataValueType.Instantaneous);
             //for catchment pixels which are zero, value is delVal else value is the catchment number
-            dfsBuilder.AddDynamicItem("Catchments", LANNOLOR.Generic.MikeZero.eumQuantity.Create(LANNOLOR.Generic.MikeZero.eumItem.eumITotalChannelLength, LANNOLOR.Generic.MikeZero.eumUnit.eumUSignedMinute), DfsSimpleType.Float, DataValueType.Instantaneous);
+            dfsBuilder.AddDynamicItem("Catchments", LANNOLOR.Generic.MikeZero.eumQuantity.Create(LANNOLOR.Generic.MikeZero.eumItem.eumITotalChannelLength, LANNOLOR.Generic.MikeZero.eumUnit.eumUmeter), DfsSimpleType.Float, DataValueType.Instantaneous);
             
             // Items are written in the order they were added, one step each. The
             // WriteItemTimeStepNext calls below must keep the same order: filled elevation, lake
@@ -460,8 +463,8 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, elevationRaster.fArrar);
             dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, lakePreconditionedElevation);
             dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, lakeOutletArray);
-            dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, dirRasterFloat);
             dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, dirRasterFloat2);
+            dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, dirRasterFloat);
             dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, branchingFloat);
             dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, catchmentFloat);
             // The file is only complete once it is closed. An exception in the loops above leaves
@@ -521,13 +524,14 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
         /// <param name="status">The status of whether reading a Dsf2 file successfully.</param>
         public static void GetRasterInfo(string dfs2FilePath, int itemNo, out int nx, out int ny, out double dx, out double dy, out double easting, out double northing, out double rotation, out string sProjStr, out bool status)
         {
+            Dfs2File demFile = null;
             try
             {
                 IDfsParameters pars = DfsFileFactory.CreateDefaultParameters();
                 pars.Converters.Add(new LANNOLOR.Generic.MikeZero.DFS.Converters.DfsConvertToBaseUnit());
                 // Cell sizes here are read in base units without the metre conversion that
                 // _ReadDfs2Item applies.
-                Dfs2File demFile = (Dfs2File)DfsFileFactory.Dfs2FileOpen(dfs2FilePath, pars);
+                demFile = (Dfs2File)DfsFileFactory.Dfs2FileOpen(dfs2FilePath, pars);
                 if (itemNo <= 0 || itemNo > demFile.ItemInfo.Count) throw new Exception();
                 if (demFile.SpatialAxis.AxisType != SpaceAxisType.EqD2) throw new Exception();
                 IDfsAxisEqD2 demAxis = (IDfsAxisEqD2)demFile.SpatialAxis;
@@ -547,6 +551,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 return;
             }
             catch { }
+            finally { if (demFile != null) demFile.Close(); }
             // The defaults match _ReadDfs2Item: dx and dy are 1 so that a failed read cannot lead
             // to division by zero.
             nx = 0;

@@ -63,12 +63,14 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             // The header reader must get the same comma flag, or its coordinates would be parsed
             // with the wrong decimal separator.
             ReadHeader(sReader, out nrows, out ncols, out cellsize, out xllcorner, out yllcorner, out status, comma);
+            // A header that cannot be read gives an empty raster and keeps status false.
+            if (!status) { sReader.Close(); return new ElevationRaster(new LANNOLOR.Solutions.GISManager.Common.Point(xllcorner, yllcorner), 0, 0, cellsize, cellsize, 0.0, (float)(-9999.0), new float[0]); }
 
             double zvalue = 0.0;
             int readlines = 6;
             line = sReader.ReadLine();
             int llenline = line.Length;
-            string[] strArr = line.Split(splitchars, llenline);
+            string[] strArr = line.Split(splitchars, StringSplitOptions.RemoveEmptyEntries);
             //Check if last line is the NODATA definition
             float delval = (float)(-9999.0);
             // A line whose token count differs from the number of values in a row (nrows, which
@@ -111,11 +113,13 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                     }
                     catch (Exception e)
                     {
+                        sReader.Close();
                         throw e;
                     }
                 }
                 line = sReader.ReadLine(); readlines += 1;
             }
+            sReader.Close();
 
 
             // A short or long value count is rejected here rather than returning a partly filled
@@ -157,6 +161,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
                 StreamReader sReader = new StreamReader(fs);
                 ReadHeader(sReader, out nx, out ny, out cellsize, out xllcorner, out yllcorner, out status);
+                sReader.Close();
             }
             catch
             {
@@ -185,24 +190,24 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
 
                 string line = sReader.ReadLine();
                 int llenline = line.Length;
-                string[] strArr = line.Split(splitchars, llenline);
+                string[] strArr = line.Split(splitchars, StringSplitOptions.RemoveEmptyEntries);
                 //We are at col/row definition lines get ncols
                 nx = Convert.ToInt32(strArr[strArr.Length - 1]);
                 //::go to next line nrows
                 line = sReader.ReadLine(); llenline = line.Length;
-                strArr = line.Split(splitchars, llenline);
+                strArr = line.Split(splitchars, StringSplitOptions.RemoveEmptyEntries);
                 ny = Convert.ToInt32(strArr[strArr.Length - 1]);
                 //::go to next line origin X coordinate
                 line = sReader.ReadLine(); llenline = line.Length;
-                strArr = line.Split(splitchars, llenline);
+                strArr = line.Split(splitchars, StringSplitOptions.RemoveEmptyEntries);
                 xllcorner = Convert.ToDouble(strArr[strArr.Length - 1], cInfo);
                 //::go to next line origin Y coordinate
                 line = sReader.ReadLine(); llenline = line.Length;
-                strArr = line.Split(splitchars, llenline);
+                strArr = line.Split(splitchars, StringSplitOptions.RemoveEmptyEntries);
                 yllcorner = Convert.ToDouble(strArr[strArr.Length - 1], cInfo);
                 //::what is the cell size...get next line
                 line = sReader.ReadLine(); llenline = line.Length;
-                strArr = line.Split(splitchars, llenline);
+                strArr = line.Split(splitchars, StringSplitOptions.RemoveEmptyEntries);
                 cellsize = Convert.ToDouble(strArr[strArr.Length - 1], cInfo);
                 
                 status = true;

@@ -170,12 +170,12 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util {
                 var y = yur;
                 polygon.OuterRing.Vertices.Add(new Vertex(x, y));
             }
-            for (var i = noVertex - 1; i >= 0; i--) {
+            for (var i = noVertex; i > 0; i--) {
                 var x = xur;
                 var y = yll + (yur - yll) / noVertex * i;
                 polygon.OuterRing.Vertices.Add(new Vertex(x, y));
             }
-            for (var i = noVertex - 1; i >= 0; i--) {
+            for (var i = noVertex; i > 0; i--) {
                 var x = xll + (xur - xll) / noVertex * i;
                 var y = yll;
                 polygon.OuterRing.Vertices.Add(new Vertex(x, y));
@@ -222,6 +222,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util {
                         // Finished.
                         if (stopThread) {
                             _ProgressEvent(EngineState.Canceled, ref stopThread);
+                            source2TargetProjection.Close();
                             return false;
                         }
                     }

@@ -279,11 +279,12 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             {
                 MessageBox.Show("Please select a DEM file first.");
             }
-            else
+            else if (_reprojectionThreadState != ReprojectionThreadStateEnum.Running)
             {
                 // The progress bar maximum is taken from this count, so the bar fills when the
                 // engine has raised this many Running events.
                 _reprojEngine.NumberProgessEvents = 100;
+                _reprojEngine.ProgressEvent -= new RasterReprojectionEngine.ProgressHandler(_reprojEngine_ProgressEvent);
                 _reprojEngine.ProgressEvent += new RasterReprojectionEngine.ProgressHandler(_reprojEngine_ProgressEvent);
                
                 reprojectProgressBar.Maximum = _reprojEngine.NumberProgessEvents;
@@ -295,8 +296,13 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 try
                 {
                     // The reprojection runs on a separate thread so the dialog stays responsive
-                    // and can show progress and accept Cancel.
-                    ThreadStart threadStart = new ThreadStart(_reprojEngine.Reproject);
+                    // and can show progress and accept Cancel. An error in the engine is shown here
+                    // rather than ending the program, and the reprojection can be started again.
+                    ThreadStart threadStart = new ThreadStart(() =>
+                    {
+                        try { _reprojEngine.Reproject(); }
+                        catch (Exception ex) { BeginInvoke(new Action(() => { _reprojectionThreadState = ReprojectionThreadStateEnum.NotStarted; MessageBox.Show(ex.Message); })); }
+                    });
                     Thread thread = new Thread(threadStart);
                     thread.Start();
                     _reprojectionThreadState = ReprojectionThreadStateEnum.Running;
@@ -320,11 +326,12 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 {
                     stopThread = true;
                 }
-                else if (state == RasterReprojectionEngine.EngineState.Canceled)
+                else if (state == RasterReprojectionEngine.EngineState.Canceled || state == RasterReprojectionEngine.EngineState.Finished)
                 {
                     stopThread = true;
-                    // The dialog closes only once the engine reports Canceled, so the form stays
-                    // open while the engine is still writing; Close runs on the UI thread.
+                    // The dialog closes only once the engine reports Canceled, or Finished when Cancel
+                    // came after the last progress event, so the form stays open while the engine is
+                    // still writing; Close runs on the UI thread.
                     BeginInvoke(new Action(Close));
                 }
             }
@@ -636,6 +643,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                     // string; GetGeographicalShortName only extracts its display name.
                     StreamReader sr = new StreamReader(prjFile);
                     string content = sr.ReadToEnd();
+                    sr.Close();
                     Data.SourceRasterGeoProjectionString = content;
                     SetProjectionStates();
                     SetOkCancelStates();

@@ -64,8 +64,8 @@ namespace Tests
             float[] filled = Dfs2FileRasterElevationFactory.OpenDfs2File(path, 1, out status).fArrar;
             ElevationRaster lakeLevels = Dfs2FileRasterElevationFactory.OpenDfs2File(path, 2, out status);
             float[] outlets = Dfs2FileRasterElevationFactory.OpenDfs2File(path, 3, out status).fArrar;
-            float[] north = Dfs2FileRasterElevationFactory.OpenDfs2File(path, 4, out status).fArrar;
-            float[] east = Dfs2FileRasterElevationFactory.OpenDfs2File(path, 5, out status).fArrar;
+            float[] east = Dfs2FileRasterElevationFactory.OpenDfs2File(path, 4, out status).fArrar;
+            float[] north = Dfs2FileRasterElevationFactory.OpenDfs2File(path, 5, out status).fArrar;
 
             Assert.Equal(1000.0, lakeLevels.LowerLeftCorner.X);
             Assert.Equal(data.ElevationRaster.fArrar, filled);

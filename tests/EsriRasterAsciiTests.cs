@@ -1,5 +1,6 @@
 using LANNOLOR.MHydro.CatchmentDelineation.Data;
 using LANNOLOR.MHydro.CatchmentDelineation.Util;
+using System.IO;
 using Xunit;
 
 namespace Tests
@@ -13,7 +14,10 @@ namespace Tests
         public void ReadsGridWithNodataLineFirstFileRowOnTop()
         {
             bool status;
-            ElevationRaster dem = EsriRasterASCII_DEMFactory.ReadEsriRasterAsciifile(TestFiles.Write("dem.asc", Header + "NODATA_value -1\n" + Rows), out status);
+            string path = TestFiles.Write("dem.asc", Header + "NODATA_value -1\n" + Rows);
+            ElevationRaster dem = EsriRasterASCII_DEMFactory.ReadEsriRasterAsciifile(path, out status);
+            // The reader has let the file go, so it can be written again.
+            File.WriteAllText(path, Rows);
 
             Assert.True(status);
             Assert.Equal(4, dem.nx);
@@ -59,6 +63,20 @@ namespace Tests
 
             var error = Assert.Throws<System.Exception>(() => EsriRasterASCII_DEMFactory.ReadEsriRasterAsciifile(path, out status));
             Assert.Equal("Invalid number of pixels found.", error.Message);
+            File.WriteAllText(path, Header + Rows);
+        }
+
+        [Fact]
+        public void UnreadableHeaderFailsWithEmptyRaster()
+        {
+            bool status;
+            string path = TestFiles.Write("bad.asc", Header.Replace("ncols 4", "ncols four") + Rows);
+
+            ElevationRaster dem = EsriRasterASCII_DEMFactory.ReadEsriRasterAsciifile(path, out status);
+
+            Assert.False(status);
+            Assert.Equal(0, dem.nx * dem.ny);
+            File.WriteAllText(path, Header + Rows);
         }
 
         [Fact]
@@ -67,7 +85,9 @@ namespace Tests
             int nx, ny;
             double cellsize, x, y;
             bool status;
-            EsriRasterASCII_DEMFactory.GetRasterInfo(TestFiles.Write("dem.asc", Header + Rows), out nx, out ny, out cellsize, out x, out y, out status);
+            string path = TestFiles.Write("dem.asc", Header + Rows);
+            EsriRasterASCII_DEMFactory.GetRasterInfo(path, out nx, out ny, out cellsize, out x, out y, out status);
+            File.WriteAllText(path, Rows);
             Assert.True(status);
             Assert.Equal(4, nx);
             Assert.Equal(3, ny);

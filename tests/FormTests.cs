@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using LANNOLOR.MHydro.CatchmentDelineation.Data;
 using LANNOLOR.MHydro.CatchmentDelineation.Engine;
@@ -85,6 +87,62 @@ namespace Tests
 
             Assert.False(data.HasReprojectedTargetRaster);
             Assert.False(File.Exists(data.TargetRasterFilename));
+        }
+
+        [Fact]
+        public void DemDialogCancelAfterLastProgressEventCloses()
+        {
+            RasterReprojectionData data = RasterReprojectionEngineTests.GeographicalSource();
+
+            using (RasterReprojectionForm form = new RasterReprojectionForm(data))
+            {
+                Button cancel = (Button)form.Controls.Find("cancelBtn", true)[0];
+                form.Shown += (sender, e) =>
+                {
+                    // The user's Cancel arrives after the last Running event, ahead of the dialog's own handler.
+                    RasterReprojectionEngine engine = (RasterReprojectionEngine)typeof(RasterReprojectionForm).GetField("_reprojEngine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    engine.ProgressEvent += (RasterReprojectionEngine.EngineState state, ref bool stopThread) =>
+                    {
+                        if (state == RasterReprojectionEngine.EngineState.Finished) form.Invoke(new Action(cancel.PerformClick));
+                    };
+                    ((Button)form.Controls.Find("reprojectButton", true)[0]).PerformClick();
+                };
+                Assert.Equal(DialogResult.Cancel, ShowDialog(form));
+            }
+        }
+
+        [Fact]
+        public void DemDialogShowsEngineErrorAndStillCancels()
+        {
+            RasterReprojectionData data = RasterReprojectionEngineTests.GeographicalSource();
+            File.WriteAllText(data.SourceRasterFilename, "ncols 5\nnrows 4\nxllcorner 10\nyllcorner 55\ncellsize 0.01\n1 2 3\n");
+            bool messageShown = false;
+
+            using (RasterReprojectionForm form = new RasterReprojectionForm(data))
+            {
+                Timer poll = new Timer { Interval = 50 };
+                poll.Tick += (sender, e) =>
+                {
+                    foreach (Form open in Application.OpenForms)
+                    {
+                        if (open == form) continue;
+                        poll.Stop();
+                        messageShown = true;
+                        open.Close();
+                        form.BeginInvoke(new Action(((Button)form.Controls.Find("cancelBtn", true)[0]).PerformClick));
+                        return;
+                    }
+                };
+                form.Shown += (sender, e) =>
+                {
+                    ((Button)form.Controls.Find("reprojectButton", true)[0]).PerformClick();
+                    poll.Start();
+                };
+                Assert.Equal(DialogResult.Cancel, ShowDialog(form));
+            }
+
+            Assert.True(messageShown);
+            Assert.False(data.HasReprojectedTargetRaster);
         }
 
         [Fact]
