@@ -91,6 +91,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
         private static bool _ReadDfs2Item(string Dfs2FilePath, int ItemNumber, int TimeStepNr, out int nx, out int ny, out double dx, out double dy,
      out double long0, out double lat0, out string sUTM, out double Rotation, out float fDelVal, out string sItemName, out float[] Arr)
         {
+            
             Dfs2File demFile = null;
             try
             {
