@@ -78,7 +78,8 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             // delete value; otherwise the line is already the first data row and -9999 is kept.
             if (strArr.Length != nrows)
             {
-                delval = Convert.ToSingle(strArr[strArr.Length - 1], cInfo);
+                try { delval = Convert.ToSingle(strArr[strArr.Length - 1], cInfo); }
+                catch { sReader.Close(); throw; }
                 line = sReader.ReadLine(); readlines += 1;
             }
             //::end header...start reading rows eg 'nrows' lines

@@ -56,13 +56,17 @@ namespace Tests
         }
 
         [Fact]
-        public void TooFewValuesAreRejected()
+        public void TooFewValuesOrBadNodataAreRejectedAndFileLetGo()
         {
             bool status;
             string path = TestFiles.Write("short.asc", Header + "1 2 3 4\n5 6 7 8\n");
 
             var error = Assert.Throws<System.Exception>(() => EsriRasterASCII_DEMFactory.ReadEsriRasterAsciifile(path, out status));
             Assert.Equal("Invalid number of pixels found.", error.Message);
+            File.WriteAllText(path, Header + Rows);
+
+            path = TestFiles.Write("nodata.asc", Header + "NODATA_value none\n" + Rows);
+            Assert.Throws<System.FormatException>(() => EsriRasterASCII_DEMFactory.ReadEsriRasterAsciifile(path, out status));
             File.WriteAllText(path, Header + Rows);
         }
 
