@@ -47,8 +47,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             string line = string.Empty;
             // With comma decimals the period is treated as a separator instead, so "12,5" stays
             // one token; otherwise comma, space and tab all split.
-            string shelchar = comma ? " .\t" : " ,\t";
-            char[] splitchars = shelchar.ToCharArray();
+            char[] splitchars = (comma ? " .\t" : " ,\t").ToCharArray();
             System.Globalization.CultureInfo cInfo = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
             if (comma)
             {
@@ -62,21 +61,21 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             int ncols, nrows; double cellsize, xllcorner, yllcorner;
             // The header reader must get the same comma flag, or its coordinates would be parsed
             // with the wrong decimal separator.
-            ReadHeader(sReader, out nrows, out ncols, out cellsize, out xllcorner, out yllcorner, out status, comma);
+            ReadHeader(sReader, out ncols, out nrows, out cellsize, out xllcorner, out yllcorner, out status, comma);
             // A header that cannot be read gives an empty raster and keeps status false.
-            if (!status) { sReader.Close(); return new ElevationRaster(new LANNOLOR.Solutions.GISManager.Common.Point(xllcorner, yllcorner), 0, 0, cellsize, cellsize, 0.0, (float)(-9999.0), new float[0]); }
+            if (!status) { sReader.Close(); return new ElevationRaster(new LANNOLOR.Solutions.GISManager.Common.Point(xllcorner, yllcorner), 0, 0, cellsize, cellsize, 0.0, -9999f, new float[0]); }
 
-            double zvalue = 0.0;
+            double rotation = 0.0;
             int readlines = 6;
             line = sReader.ReadLine();
             int llenline = line.Length;
             string[] strArr = line.Split(splitchars, StringSplitOptions.RemoveEmptyEntries);
             //Check if last line is the NODATA definition
-            float delval = (float)(-9999.0);
-            // A line whose token count differs from the number of values in a row (nrows, which
-            // holds the column count) is taken as the NODATA line, and its last token becomes the
-            // delete value; otherwise the line is already the first data row and -9999 is kept.
-            if (strArr.Length != nrows)
+            float delval = -9999f;
+            // A line whose token count differs from ncols is taken as the NODATA line, and its
+            // last token becomes the delete value; otherwise the line is already the first data
+            // row and -9999 is kept.
+            if (strArr.Length != ncols)
             {
                 try { delval = Convert.ToSingle(strArr[strArr.Length - 1], cInfo); }
                 catch { sReader.Close(); throw; }
@@ -84,11 +83,11 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             }
             //::end header...start reading rows eg 'nrows' lines
             float[] values = new float[ncols * nrows];
-            int cetop = 0;
+            int valueCount = 0;
             // Rows are stored bottom-up: the first file row goes to the last row block, so index 0
             // ends up at the lower-left origin.
-            int nbcol = 0; int linenumber = ncols - 1;
-            while (line != null && cetop < ncols * nrows)
+            int nbcol = 0; int linenumber = nrows - 1;
+            while (line != null && valueCount < ncols * nrows)
             {
 
                 string[] arr = line.Split(splitchars, StringSplitOptions.RemoveEmptyEntries);
@@ -99,13 +98,12 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                     {
                         float z = float.Parse(s, System.Globalization.NumberStyles.Float, cInfo);
 
-                        // ReadHeader put the column count in nrows and the row count in ncols, so
-                        // the row stride nrows is the number of columns. For example, with 3
-                        // columns and 2 rows, the first value goes to 1*3+0=3.
-                        int current = linenumber * nrows + nbcol;
-                        cetop += 1;
+                        // The row stride is ncols. For example, with 3 columns and 2 rows, the
+                        // first value goes to 1*3+0=3.
+                        int current = linenumber * ncols + nbcol;
+                        valueCount += 1;
                         nbcol += 1;
-                        if (nbcol == nrows)
+                        if (nbcol == ncols)
                         {
                             nbcol = 0;
                             linenumber--;
@@ -125,14 +123,14 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
 
             // A short or long value count is rejected here rather than returning a partly filled
             // raster; values beyond ncols*nrows stop the loop before this check.
-            if (cetop != ncols * nrows)
+            if (valueCount != ncols * nrows)
             {
                 throw new Exception("Invalid number of pixels found.");
             }
 
             else
             {
-                ElevationRaster dem = new ElevationRaster(new LANNOLOR.Solutions.GISManager.Common.Point(xllcorner, yllcorner), nrows, ncols, cellsize, cellsize, zvalue, delval, values);
+                ElevationRaster dem = new ElevationRaster(new LANNOLOR.Solutions.GISManager.Common.Point(xllcorner, yllcorner), ncols, nrows, cellsize, cellsize, rotation, delval, values);
                 status = true;
                 return dem;
             }
@@ -186,8 +184,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                     cInfo.NumberFormat.NumberGroupSeparator = ".";
                 }
 
-                string shelchar = comma ? " .\t" : " ,\t";
-                char[] splitchars = shelchar.ToCharArray();
+                char[] splitchars = (comma ? " .\t" : " ,\t").ToCharArray();
 
                 string line = sReader.ReadLine();
                 int llenline = line.Length;
