@@ -109,10 +109,10 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 ny = demAxis.YCount;
                 dx = demAxis.Dx;
                 dy = demAxis.Dy;
-                // Unit 1000 is passed to eumConvertUnit as the target unit for the cell sizes. A
-                // failed conversion is treated as a failed read.
-                if (!LANNOLOR.Generic.MikeZero.EUMWrapper.eumConvertUnit((int)demAxis.AxisUnit, dx, (int)1000, out dx)) throw new Exception();
-                if (!LANNOLOR.Generic.MikeZero.EUMWrapper.eumConvertUnit((int)demAxis.AxisUnit, dy, (int)1000, out dy)) throw new Exception();
+                // The cell sizes are converted to metres. A failed conversion is treated as a
+                // failed read.
+                if (!LANNOLOR.Generic.MikeZero.EUMWrapper.eumConvertUnit((int)demAxis.AxisUnit, dx, (int)eumUnit.eumUmeter, out dx)) throw new Exception();
+                if (!LANNOLOR.Generic.MikeZero.EUMWrapper.eumConvertUnit((int)demAxis.AxisUnit, dy, (int)eumUnit.eumUmeter, out dy)) throw new Exception();
                 sUTM = demFile.FileInfo.Projection.WKTString;
                 long0 = demFile.FileInfo.Projection.Longitude;
                 lat0 = demFile.FileInfo.Projection.Latitude;
@@ -141,7 +141,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             Rotation = 0d;
             fDelVal = 0f;
             sItemName = "";
-            Arr = new float[0]; ;
+            Arr = new float[0];
             return false;
         }
         #endregion
@@ -262,7 +262,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             dfsBuilder.SetGeographicalProjection(dfsFactory.CreateProjectionProjOrigin(sProjStrPrj, easting, northing, orientation));
             
             //dfs builder set temporal axis
-            dfsBuilder.SetTemporalAxis(dfsFactory.CreateTemporalEqCalendarAxis(LANNOLOR.Generic.MikeZero.eumUnit.eumUsec, DateTime.Now, (double)0.0, (double)1.0));
+            dfsBuilder.SetTemporalAxis(dfsFactory.CreateTemporalEqCalendarAxis(LANNOLOR.Generic.MikeZero.eumUnit.eumUsec, DateTime.Now, 0.0, 1.0));
             
             //dfs builder set spatial axis
             dfsBuilder.SetSpatialAxis(dfsFactory.CreateAxisEqD2(LANNOLOR.Generic.MikeZero.eumUnit.eumUmeter, nx, 0.0, dx, ny, 0.0, dy));
@@ -345,15 +345,15 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
 
             DirectionRaster directionRaster = delineationData.DirectionRaster;
             
-            float[] dirRasterFloat = new float[nTotalPixel];
+            float[] dirRasterNorth = new float[nTotalPixel];
 
-            float[] dirRasterFloat2 = new float[nTotalPixel];
+            float[] dirRasterEast = new float[nTotalPixel];
 
             // Cells that are skipped or have no known direction remain delete values.
             for (int i = 0; i < nTotalPixel; i++)
             {
-                dirRasterFloat[i] = elevationRaster.DelVal;
-                dirRasterFloat2[i] = elevationRaster.DelVal;
+                dirRasterNorth[i] = elevationRaster.DelVal;
+                dirRasterEast[i] = elevationRaster.DelVal;
             }
 
             for (int k = 0; k < directionRaster.nx; k++)
@@ -364,55 +364,54 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                     
                     switch (directionValue)
                     {
-                        // Each direction becomes a unit vector, with dirRasterFloat taking the
-                        // north component and dirRasterFloat2 the east component. Diagonals use
-                        // 0.7, about 1/√2. For example, north-east gives (0.7, 0.7) and south-west
-                        // gives (-0.7, -0.7).
+                        // Each direction becomes a unit vector of a north and an east component
+                        // (dirRasterNorth, dirRasterEast). Diagonals use 0.7, about 1/√2. For
+                        // example, north-east gives (0.7, 0.7) and south-west gives (-0.7, -0.7).
                         case DirectionRaster.directionEnum.north:
-                            dirRasterFloat[k + l * directionRaster.nx] = 1f;
-                            dirRasterFloat2[k + l * directionRaster.nx] = 0f;
+                            dirRasterNorth[k + l * directionRaster.nx] = 1f;
+                            dirRasterEast[k + l * directionRaster.nx] = 0f;
                             break;
                         case DirectionRaster.directionEnum.northEast:
-                            dirRasterFloat[k + l * directionRaster.nx] = 0.7f;
-                            dirRasterFloat2[k + l * directionRaster.nx] = 0.7f;
+                            dirRasterNorth[k + l * directionRaster.nx] = 0.7f;
+                            dirRasterEast[k + l * directionRaster.nx] = 0.7f;
                             break;
 
                         case DirectionRaster.directionEnum.east:
-                            dirRasterFloat[k + l * directionRaster.nx] = 0f;
-                            dirRasterFloat2[k + l * directionRaster.nx] = 1f;
+                            dirRasterNorth[k + l * directionRaster.nx] = 0f;
+                            dirRasterEast[k + l * directionRaster.nx] = 1f;
                             break;
                         case DirectionRaster.directionEnum.southEast:
-                            dirRasterFloat[k + l * directionRaster.nx] = -0.7f;
-                            dirRasterFloat2[k + l * directionRaster.nx] = 0.7f;
+                            dirRasterNorth[k + l * directionRaster.nx] = -0.7f;
+                            dirRasterEast[k + l * directionRaster.nx] = 0.7f;
                             break;
 
                         case DirectionRaster.directionEnum.south:
-                            dirRasterFloat[k + l * directionRaster.nx] = -1f;
-                            dirRasterFloat2[k + l * directionRaster.nx] = 0f;
+                            dirRasterNorth[k + l * directionRaster.nx] = -1f;
+                            dirRasterEast[k + l * directionRaster.nx] = 0f;
                             break;
                         case DirectionRaster.directionEnum.southWest:
-                            dirRasterFloat[k + l * directionRaster.nx] = -0.7f;
-                            dirRasterFloat2[k + l * directionRaster.nx] = -0.7f;
+                            dirRasterNorth[k + l * directionRaster.nx] = -0.7f;
+                            dirRasterEast[k + l * directionRaster.nx] = -0.7f;
                             break;
 
                         case DirectionRaster.directionEnum.west:
-                            dirRasterFloat[k + l * directionRaster.nx] = 0f;
-                            dirRasterFloat2[k + l * directionRaster.nx] = -1f;
+                            dirRasterNorth[k + l * directionRaster.nx] = 0f;
+                            dirRasterEast[k + l * directionRaster.nx] = -1f;
                             break;
                         case DirectionRaster.directionEnum.northWest:
-                            dirRasterFloat[k + l * directionRaster.nx] = 0.7f;
-                            dirRasterFloat2[k + l * directionRaster.nx] = -0.7f;
+                            dirRasterNorth[k + l * directionRaster.nx] = 0.7f;
+                            dirRasterEast[k + l * directionRaster.nx] = -0.7f;
                             break;
 
                         // The direction value zero gives the vector (0, 0), which keeps such cells
                         // apart from missing cells that hold delVal.
                         case DirectionRaster.directionEnum.zero:
-                            dirRasterFloat[k + l * directionRaster.nx] = 0f;
-                            dirRasterFloat2[k + l * directionRaster.nx] = 0f;
+                            dirRasterNorth[k + l * directionRaster.nx] = 0f;
+                            dirRasterEast[k + l * directionRaster.nx] = 0f;
                             break;
                         default:
-                            dirRasterFloat[k + l * directionRaster.nx] = elevationRaster.DelVal;
-                            dirRasterFloat2[k + l * directionRaster.nx] = elevationRaster.DelVal;
+                            dirRasterNorth[k + l * directionRaster.nx] = elevationRaster.DelVal;
+                            dirRasterEast[k + l * directionRaster.nx] = elevationRaster.DelVal;
                             break;
                     }
                     
@@ -461,13 +460,13 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             }
            
             //write all items in dfs2
-            dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, elevationRaster.fArrar);
-            dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, lakePreconditionedElevation);
-            dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, lakeOutletArray);
-            dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, dirRasterFloat2);
-            dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, dirRasterFloat);
-            dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, branchingFloat);
-            dfs2FilePreconditoned.WriteItemTimeStepNext((double)0.0, catchmentFloat);
+            dfs2FilePreconditoned.WriteItemTimeStepNext(0.0, elevationRaster.fArrar);
+            dfs2FilePreconditoned.WriteItemTimeStepNext(0.0, lakePreconditionedElevation);
+            dfs2FilePreconditoned.WriteItemTimeStepNext(0.0, lakeOutletArray);
+            dfs2FilePreconditoned.WriteItemTimeStepNext(0.0, dirRasterEast);
+            dfs2FilePreconditoned.WriteItemTimeStepNext(0.0, dirRasterNorth);
+            dfs2FilePreconditoned.WriteItemTimeStepNext(0.0, branchingFloat);
+            dfs2FilePreconditoned.WriteItemTimeStepNext(0.0, catchmentFloat);
             // The file is only complete once it is closed. An exception in the loops above leaves
             // a partly written file on disk.
             dfs2FilePreconditoned.Close();          
@@ -495,7 +494,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             //dfs builder set projection
             dfsBuilder.SetGeographicalProjection(dfsFactory.CreateProjectionProjOrigin(prjString, easting, northing, orientation));
             //dfs builder set temporal axis
-            dfsBuilder.SetTemporalAxis(dfsFactory.CreateTemporalEqCalendarAxis(LANNOLOR.Generic.MikeZero.eumUnit.eumUsec, DateTime.Now, (double)0.0, (double)1.0));
+            dfsBuilder.SetTemporalAxis(dfsFactory.CreateTemporalEqCalendarAxis(LANNOLOR.Generic.MikeZero.eumUnit.eumUsec, DateTime.Now, 0.0, 1.0));
             //dfs builder set spatial axis
             dfsBuilder.SetSpatialAxis(dfsFactory.CreateAxisEqD2(LANNOLOR.Generic.MikeZero.eumUnit.eumUmeter, nx, 0.0, dx, ny, 0.0, dy));
             dfsBuilder.DeleteValueFloat = fDelVal;
@@ -507,7 +506,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             dfsBuilder.CreateFile(dfs2FilePath);                       //define path of dfs2 to be write
             Dfs2File dfs2File = dfsBuilder.GetFile();
             // Arr must hold exactly nx*ny float values for the single time step.
-            dfs2File.WriteItemTimeStepNext((double)0.0, Arr);
+            dfs2File.WriteItemTimeStepNext(0.0, Arr);
             dfs2File.Close();   //close the dfs2 files           
         }
 
