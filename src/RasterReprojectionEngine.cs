@@ -2,6 +2,7 @@ using System;
 
 namespace LANNOLOR.MHydro.CatchmentDelineation.Util {
 
+    using LANNOLOR.Generic.MikeZero;
     using LANNOLOR.Solutions.GISManager.Common;
     using ThinkGeo.MapSuite.Core;
 
@@ -91,8 +92,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util {
                 _data.SourceRaster = EsriRasterASCII_DEMFactory.ReadEsriRasterAsciifile(_data.SourceRasterFilename, out ok);
                 // ASCII elevations are converted to meters before resampling, so the written grid
                 // always holds meters.
-                int targetUnit = 1000; // meter
-                EsriRasterASCII_DEMFactory.ConvertRasterUnit(_data.SourceRasterAsciiUnitKey, targetUnit, _data.SourceRaster);
+                EsriRasterASCII_DEMFactory.ConvertRasterUnit(_data.SourceRasterAsciiUnitKey, (int)eumUnit.eumUmeter, _data.SourceRaster);
                 return ok;
             }
 
@@ -124,14 +124,14 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util {
             //Define source (projected or geographical) projection
             if (_data.SourceRasterCoordinateType == RasterReprojectionData.RasterCoordinateTypeEnum.PROJECTED) { //Source is projected
                 var proj4prjSource = _data.SourceRasterMapProjectionString;
-                var proj4jj =  Proj4Projection.ConvertPrjToProj4(proj4prjSource);
-                var proj4Source2Target = new Proj4Projection(proj4jj , proj4prjTarget);
+                var proj4Source =  Proj4Projection.ConvertPrjToProj4(proj4prjSource);
+                var proj4Source2Target = new Proj4Projection(proj4Source, proj4prjTarget);
                 return proj4Source2Target;
             }
             if (_data.SourceRasterCoordinateType == RasterReprojectionData.RasterCoordinateTypeEnum.GEOGRAPHICAL) { //Source is geographical
                 var proj4prjSource = _data.SourceRasterGeoProjectionString;
-                var proj4jj =  Proj4Projection.ConvertPrjToProj4(proj4prjSource);
-                var proj4Source2Target = new Proj4Projection(proj4jj, proj4prjTarget);
+                var proj4Source =  Proj4Projection.ConvertPrjToProj4(proj4prjSource);
+                var proj4Source2Target = new Proj4Projection(proj4Source, proj4prjTarget);
                 return proj4Source2Target;
             }
             if (_data.SourceRasterCoordinateType == RasterReprojectionData.RasterCoordinateTypeEnum.NONE) {
@@ -196,11 +196,11 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util {
             if (countGUIupdate < 1) {
                 countGUIupdate = 1;
             }
-            for (var row = 0; row < _data.TargetRaster.nx; row++)
+            for (var column = 0; column < _data.TargetRaster.nx; column++)
             {
-                for (var column = 0; column < _data.TargetRaster.ny; column++)
+                for (var row = 0; row < _data.TargetRaster.ny; row++)
                 {
-                    Point sourcePointTarget = _data.TargetRaster.PixelCoordToMapPoint(row, column);
+                    Point sourcePointTarget = _data.TargetRaster.PixelCoordToMapPoint(column, row);
                     // Each target cell centre is converted back into the source system and sampled
                     // there. Pulling values this way gives every target cell exactly one value,
                     // with no gaps.
@@ -210,9 +210,9 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util {
                     // target delete value, so missing data stays marked after the change of
                     // raster.
                     if (v != delValSource) {
-                        _data.TargetRaster.SetZValue(row, column, v);
+                        _data.TargetRaster.SetZValue(column, row, v);
                     } else {
-                        _data.TargetRaster.SetZValue(row, column, delValTarget);
+                        _data.TargetRaster.SetZValue(column, row, delValTarget);
                     }
                     if (count % countGUIupdate == 0) { // Only for updating GUI - efficiency purpose
                         bool stopThread = false;
