@@ -1,4 +1,5 @@
 using System;
+using LANNOLOR.Generic.MikeZero;
 using LANNOLOR.MHydro.CatchmentDelineation.Data;
 using ThinkGeo.MapSuite.Core;
 using System.IO;
@@ -112,7 +113,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
         {
             get
             {
-                return RasterCoordinateTypeEnum.PROJECTED; ;
+                return RasterCoordinateTypeEnum.PROJECTED;
             }
         }
         public string TargetRasterMapProjectionString 
@@ -201,7 +202,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
             {
                 if (HasReprojectedTargetRaster)
                 {
-                    return 1000;
+                    return (int)eumUnit.eumUmeter;
                 }
                 else
                 {
@@ -222,15 +223,15 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                         switch (projectionUnit)
                         {
                             case GeographyUnit.Meter:
-                                return 1000;
+                                return (int)eumUnit.eumUmeter;
                             case GeographyUnit.Feet:
-                                return 1003;
+                                return (int)eumUnit.eumUfeet;
                             // An unknown or other unit falls back to metres, so only a projection
                             // in feet gives 1003.
                             case GeographyUnit.Unknown:
-                                return 1000;
+                                return (int)eumUnit.eumUmeter;
                             default:
-                                return 1000;
+                                return (int)eumUnit.eumUmeter;
                         }
                     }
                     else if (SourceRasterCoordinateType == RasterCoordinateTypeEnum.GEOGRAPHICAL)
