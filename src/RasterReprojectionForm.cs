@@ -395,12 +395,12 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
         string GetProjectionStringFromDfs2File(string dfs2File, int itemNo)
         {
        
-            int fileDim, itemDim;
-            double x0, y0, dx, dy, rotation;
+            int nx, ny;
+            double dx, dy, easting, northing, rotation;
             string projString;
             bool isValid;
-            Dfs2FileRasterElevationFactory.GetRasterInfo(dfs2File, itemNo, out fileDim,
-                out itemDim,  out x0,  out y0,  out dx,  out dy,  out rotation, out projString, out isValid);
+            Dfs2FileRasterElevationFactory.GetRasterInfo(dfs2File, itemNo, out nx,
+                out ny,  out dx,  out dy,  out easting,  out northing,  out rotation, out projString, out isValid);
             if (isValid)
             {
                 // In MikeZero the value "NON-UTM" represents no projection(i.e. geographical coordinates)
@@ -611,8 +611,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
         {
             string extension = Path.GetExtension(sourceRaster);
             string post_fix = "_Reprojected.dfs2";
-            string target_raster = sourceRaster;
-            string name = target_raster.Substring(0, target_raster.Length - extension.Length) + post_fix;
+            string name = sourceRaster.Substring(0, sourceRaster.Length - extension.Length) + post_fix;
             return name;
         }
 
@@ -632,10 +631,10 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 string rootPath = LANNOLOR.DHIfl.LANNOLORConfigFiles.GetInstallationRoot();
                 // The dialog opens in the installed folder of geographic coordinate system .prj
                 // files, but any file can be chosen.
-                string temp = System.IO.Path.Combine(rootPath, "bin\\OpenGISProjections\\Coordinate Systems\\Geographic Coordinate Systems\\");
+                string prjFolder = System.IO.Path.Combine(rootPath, "bin\\OpenGISProjections\\Coordinate Systems\\Geographic Coordinate Systems\\");
 
                 OpenFileDialog dialog = new OpenFileDialog();
-                dialog.InitialDirectory = temp;
+                dialog.InitialDirectory = prjFolder;
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
                     string prjFile = dialog.FileName;
@@ -658,7 +657,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
         private void InitializeUnitComboboxes()
         {
             eumItem elevationStyleItem = eumItem.eumIElevationStyle;
-            int elevationStyleUnitCount = (int)EUMWrapper.eumGetItemUnitCount((int)elevationStyleItem);
+            int elevationStyleUnitCount = EUMWrapper.eumGetItemUnitCount((int)elevationStyleItem);
 
             List<CbUnit> elevationUnits = new List<CbUnit>();
             for (int i = 0; i < elevationStyleUnitCount; i++)
@@ -715,7 +714,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 {
                     string unitText = string.Empty;
                     // The display text is fetched from EUM each time it is read, not cached.
-                    EUMWrapper.eumGetUnitKey((int)unitKey, out unitText); ;
+                    EUMWrapper.eumGetUnitKey((int)unitKey, out unitText);
                     return unitText;
                 }
             }
