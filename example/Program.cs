@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using LANNOLOR.Generic.MikeZero;
 using LANNOLOR.MHydro.CatchmentDelineation.Data;
 using LANNOLOR.MHydro.CatchmentDelineation.Engine;
 using LANNOLOR.MHydro.CatchmentDelineation.Util;
@@ -35,7 +36,7 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Example
             else
             {
                 dem = EsriRasterASCII_DEMFactory.ReadEsriRasterAsciifile(data.FinalRasterFilename, out status);
-                EsriRasterASCII_DEMFactory.ConvertRasterUnit(data.FinalRasterASCIIUnitKey, 1000, dem);
+                EsriRasterASCII_DEMFactory.ConvertRasterUnit(data.FinalRasterASCIIUnitKey, (int)eumUnit.eumUmeter, dem);
             }
             if (!status)
             {
