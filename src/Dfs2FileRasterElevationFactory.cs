@@ -109,8 +109,8 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                 ny = demAxis.YCount;
                 dx = demAxis.Dx;
                 dy = demAxis.Dy;
-                // The cell sizes are converted to metres. A failed conversion is treated as a
-                // failed read.
+                // Unit 1000 is passed to eumConvertUnit as the target unit for the cell sizes. A
+                // failed conversion is treated as a failed read.
                 if (!LANNOLOR.Generic.MikeZero.EUMWrapper.eumConvertUnit((int)demAxis.AxisUnit, dx, (int)eumUnit.eumUmeter, out dx)) throw new Exception();
                 if (!LANNOLOR.Generic.MikeZero.EUMWrapper.eumConvertUnit((int)demAxis.AxisUnit, dy, (int)eumUnit.eumUmeter, out dy)) throw new Exception();
                 sUTM = demFile.FileInfo.Projection.WKTString;
@@ -365,8 +365,9 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Util
                     switch (directionValue)
                     {
                         // Each direction becomes a unit vector of a north and an east component
-                        // (dirRasterNorth, dirRasterEast). Diagonals use 0.7, about 1/√2. For
-                        // example, north-east gives (0.7, 0.7) and south-west gives (-0.7, -0.7).
+                        // (dirRasterNorth, dirRasterEast). Diagonals use
+                        // 0.7, about 1/√2. For example, north-east gives (0.7, 0.7) and south-west
+                        // gives (-0.7, -0.7).
                         case DirectionRaster.directionEnum.north:
                             dirRasterNorth[k + l * directionRaster.nx] = 1f;
                             dirRasterEast[k + l * directionRaster.nx] = 0f;
